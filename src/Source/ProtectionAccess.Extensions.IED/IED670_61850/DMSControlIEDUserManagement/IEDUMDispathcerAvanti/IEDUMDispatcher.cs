@@ -111,7 +111,7 @@ namespace IEDUMDispathcerAvanti
 			string[] reference;
 			string um_section="PD_IEDValue";
 
-			Ok=this.ReadIEDParameters((IPCMNavigatorStructureObject)selectedObject,new string[]{"F"},out reference,5);
+			Ok=this.ReadIEDParameters(selectedObject,new string[]{"F"},out reference,5);
             if (!Ok)
             {
                 throw new PCMEXEP.PCMToolException(resourceManager.GetString("deviceOffline"), DRAVEVIO.PCM.Utility.Logging.Category.Major);
