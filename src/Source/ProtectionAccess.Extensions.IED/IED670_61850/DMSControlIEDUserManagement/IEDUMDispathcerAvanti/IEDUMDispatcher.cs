@@ -212,7 +212,6 @@ namespace IEDUMDispathcerAvanti
 			catch
 			{
 			}
-			desc = new PCMParameterDescription[SPAAddress.Length];
 			for (int i = 0; i < SPAAddress.Length; i++)
 				desc[i] = new PCMParameterDescription(SPAAddress[i]);
 			mre.Reset();
@@ -286,7 +285,6 @@ namespace IEDUMDispathcerAvanti
 			if (this.communicationWrapper == null)
 				this.communicationWrapper = new PCMComm.PCMCommunicationWrapper();
 			this.communicationWrapper.BeginSession(nso, "127.0.0.1", "IEDUMDispatcher", "xx");
-			desc = new PCMParameterDescription[SPAAddress.Length];
 			for (int i = 0; i < SPAAddress.Length; i++)
 				desc[i] = new PCMParameterDescription(SPAAddress[i], WriteValues[i]);
 
