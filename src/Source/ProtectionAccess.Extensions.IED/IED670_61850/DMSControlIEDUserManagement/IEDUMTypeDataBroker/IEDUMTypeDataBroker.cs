@@ -55,8 +55,6 @@ namespace IEDUMDispathcerAvanti
 			PCMB.IEDUMObjects Objs=factory.IEDUMObjects;
 
 			Objs.UserManagementEnabled=false;
-			PCMB.Password HMIPass=new PCMB.Password("001", "HMI Password", "HMI_pass");
-			PCMB.Password commPass=new PCMB.Password("001", "Communication Password", "commpass");
 			factory.CreateSecuredPassword("001", "HMI Password", "HMI_pass");
 			factory.CreateSecuredPassword("001", "Communication Password", "commpass");
 
