@@ -204,10 +204,10 @@ namespace IEDUMDispathcerAvanti
 
 			this.communicationWrapper.BeginSession(nso, "127.0.0.1", "IEDUMDispatcher", "xx");
 
-			bool isVLDailup=false;
+			bool isVLDialup=false;
 			try
 			{
-				isVLDailup=this.IsParentVLDialup(nso);
+				isVLDialup=this.IsParentVLDialup(nso);
 			}
 			catch
 			{
@@ -219,7 +219,7 @@ namespace IEDUMDispathcerAvanti
 			communicationWrapper.RetryCount=tryCount;
 			communicationWrapper.RetryDelay=3000;
          
-			if (isVLDailup)
+			if (isVLDialup)
 			{
 				communicationWrapper.RetryCount=9;
 				communicationWrapper.RetryDelay=10000;
@@ -227,7 +227,7 @@ namespace IEDUMDispathcerAvanti
 
 			communicationWrapper.StartParameterReadJob(desc, ParameterJobControl.IgnoreWarnings);
 			bool ok=false;
-			if (isVLDailup)
+			if (isVLDialup)
 			{
                 ok = mre.WaitOne(90000, false);
 			}
@@ -290,10 +290,10 @@ namespace IEDUMDispathcerAvanti
 
 			mre.Reset();
 
-			bool isVLDailup=false;
+			bool isVLDialup=false;
 			try
 			{
-				isVLDailup=this.IsParentVLDialup(nso);
+				isVLDialup=this.IsParentVLDialup(nso);
 			}
 			catch
 			{
@@ -302,7 +302,7 @@ namespace IEDUMDispathcerAvanti
 			communicationWrapper.RetryCount=tryCount;
 			communicationWrapper.RetryDelay=3000;
          
-			if (isVLDailup)
+			if (isVLDialup)
 			{
 				communicationWrapper.RetryCount=9;
 				communicationWrapper.RetryDelay=10000;
@@ -310,7 +310,7 @@ namespace IEDUMDispathcerAvanti
 
 			communicationWrapper.StartParameterWriteJob(desc, ParameterJobControl.IgnoreWarnings);
 			bool ok=false;
-			if (isVLDailup)
+			if (isVLDialup)
 			{
 				ok = mre.WaitOne(90000, false);
 			}
