@@ -47,7 +47,7 @@ namespace IEDUMDispathcerAvanti
 
 
 
-		#region IIEDDispatcher members
+		#region IIEDUMDispatcher members
 
 		///<summary>
 		///Data transmission status event.

@@ -9,7 +9,7 @@ namespace IEDUMDispathcerAvanti
 {
 	public class IEDUMTypeDataBroker : IIEDUMTypeDataBroker
 	{
-		#region IIEDUMTypecontroller Members
+		#region IIEDUMTypeDataBroker Members
 		
 		public int BindingMaxAmount
 		{
